@@ -202,12 +202,9 @@ namespace PolyLib
 
         public static ComplexPolynomial operator *(ComplexPolynomial p1, ComplexPolynomial p2)
         {
-            // An empty polynomial is treated here as the identity for multiplication, not as zero,
-            // so the other operand is returned as a copy.
-            if (p1._terms.Count == 0)
-                return p2.Copy();
-            if (p2._terms.Count == 0)
-                return p1.Copy();
+            // An empty polynomial is zero, so a product with it is the empty polynomial.
+            if (p1._terms.Count == 0 || p2._terms.Count == 0)
+                return new ComplexPolynomial();
 
             List<ComplexVarTerm> terms = new List<ComplexVarTerm>();
 
@@ -333,8 +330,8 @@ namespace PolyLib
 
         public static ComplexPolynomial operator -(Complex c, ComplexPolynomial p)
         {
-            // This returns p - c, which is the negation of c - p.
-            return p - c;
+            // Computes c - p as (-p) + c.
+            return (-p) + c;
         }
         
         public override string ToString()

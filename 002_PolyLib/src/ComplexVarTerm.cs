@@ -31,8 +31,6 @@ namespace PolyLib
                 {
                     if (var[c] != 0)
                         this.Variables.Add(c, var[c]);
-                    else
-                        this.Variables = new SortedDictionary<char, int>();
                 }
             }
         }
@@ -46,8 +44,6 @@ namespace PolyLib
                 {
                     if (exp[i].Item2 != 0)
                         this.Variables.Add(exp[i].Item1, exp[i].Item2);
-                    else
-                        this.Variables = new SortedDictionary<char, int>();
                 }
             }
         }
@@ -90,12 +86,18 @@ namespace PolyLib
 
             foreach (char c in t2.Variables.Keys)
             {
-                // Exponents of a shared variable are added, so x^2 times x^3 gives x^5. A sum of
-                // zero is kept as an entry with exponent 0.
+                // Exponents of a shared variable are added, so x^2 times x^3 gives x^5.
                 if (retTerm.Variables.ContainsKey(c))
                     retTerm.Variables[c] += t2.Variables[c];
                 else
                     retTerm.Variables.Add(c, t2.Variables[c]);
+            }
+            // Only keys from t2 can have reached zero by summing, for example x times x^-1.
+            // Dropping them keeps a term equal to its constant.
+            foreach (char c in t2.Variables.Keys)
+            {
+                if (retTerm.Variables[c] == 0)
+                    retTerm.Variables.Remove(c);
             }
             return retTerm;
         }

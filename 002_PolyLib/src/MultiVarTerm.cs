@@ -30,7 +30,6 @@ namespace PolyLib
                 foreach (char c in var.Keys)
                     if (var[c] != 0)
                         Variables.Add(c, var[c]);
-                    else Variables = new SortedDictionary<char, int>();
 
         }
 
@@ -40,7 +39,6 @@ namespace PolyLib
                 for (int i = 0; i < exp.Length; ++i)
                     if (exp[i].Item2 != 0)
                         Variables.Add(exp[i].Item1, exp[i].Item2);
-                    else Variables = new SortedDictionary<char, int>();
         }
 
         public MultiVarTerm(double coeff, char c, int exp) : this(coeff, new Tuple<char, int>(c, exp))

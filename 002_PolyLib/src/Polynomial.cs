@@ -201,12 +201,9 @@ namespace PolyLib
                 else
                     return p2[0].Coefficient * p1;
 
-            // An empty polynomial is treated here as the identity for multiplication, not as zero,
-            // so the other operand is returned as a copy.
-            if (p1._terms.Count == 0)
-                return p2.Copy();
-            if (p2._terms.Count == 0)
-                return p1.Copy();
+            // An empty polynomial is zero, so a product with it is the empty polynomial.
+            if (p1._terms.Count == 0 || p2._terms.Count == 0)
+                return new Polynomial();
 
             Polynomial retPoly = new Polynomial();
 
@@ -329,8 +326,8 @@ namespace PolyLib
 
         public static Polynomial operator -(double c, Polynomial p)
         {
-            // This returns p - c, which is the negation of c - p.
-            return p - c;
+            // Computes c - p as (-p) + c.
+            return (-p) + c;
         }
         
         public override string ToString()
