@@ -144,6 +144,7 @@ namespace Braids {
 					bool b2 = cp1.Equals(cp2);
 
 					richTextBox1.AppendText(b1.ToString() + Environment.NewLine);
+					richTextBox1.AppendText(b2.ToString() + Environment.NewLine);
 
 				}
 
@@ -200,8 +201,8 @@ namespace Braids {
 		}
 
 		/// <summary>
-		/// Returns only d - 1 of the d-th roots of unity, for i = 0 to d - 2, each part rounded to
-		/// 3 decimals. For d = 4 this gives 1, i and -1.
+		/// Returns the d - 1 d-th roots of unity other than 1, e^(2 pi i (j + 1) / d) at index j,
+		/// each part rounded to 3 decimals. For d = 4 this gives i, -1 and -i.
 		/// </summary>
 		private Complex[] ESystemSolutions(int d) {
 			Complex[] sols = new Complex[d - 1];
@@ -210,8 +211,8 @@ namespace Braids {
 			double im;
 
 			for (int i = 0; i < d - 1; i++) {
-				re = Math.Round(Math.Cos(2 * Math.PI * i / d), 3);
-				im = Math.Round(Math.Sin(2 * Math.PI * i / d), 3);
+				re = Math.Round(Math.Cos(2 * Math.PI * (i + 1) / d), 3);
+				im = Math.Round(Math.Sin(2 * Math.PI * (i + 1) / d), 3);
 				// New array entries are zero, so adding stores the root.
 				sols[i] += new Complex(re, im);
 			}
@@ -233,8 +234,8 @@ namespace Braids {
 				ComplexVarTerm cvt = new ComplexVarTerm((Complex)(double)mvt.Coefficient);
 
 				foreach (char c in mvt.Variables.Keys) {
-					// Capital letters 'A' to 'Z' index the root table by c - 65, so 'A' takes root
-					// 0, which is 1. A letter must stay below d - 1 in index or the lookup throws.
+					// Capital letters 'A' to 'Z' index the root table by c - 65, so 'A' takes
+					// e^(2 pi i / d). A letter must stay below d - 1 in index or the lookup throws.
 					if (c > '@' && c < '[')
 						cvt.Coefficient *= Complex.Pow(solSet[c - 65], mvt.Variables[c]);
 					else if (c == 'd')
@@ -246,10 +247,11 @@ namespace Braids {
 			}
 
 			// Round things to the 3rd decimal digit.
-			for (int i = 0; i < cp.Count; i++) {
+			for (int i = cp.Count - 1; i >= 0; i--) {
 				// Products of rounded roots drift again, so each coefficient is rounded to 3
-				// decimals once more before polynomials are compared.
-				cp[i].Coefficient = new System.Numerics.Complex(Math.Round(cp[i].Coefficient.Real, 3), Math.Round(cp[i].Coefficient.Imaginary, 3));
+				// decimals once more before polynomials are compared. The indexer drops a term
+				// that rounds to zero, and counting down skips no term after a removal.
+				cp[i] = new ComplexVarTerm(cp[i].Variables, new System.Numerics.Complex(Math.Round(cp[i].Coefficient.Real, 3), Math.Round(cp[i].Coefficient.Imaginary, 3)));
 			}
 			return cp;
 		}
