@@ -330,8 +330,8 @@ namespace Braids {
 			StreamWriter[] sws2 = new StreamWriter[10];
 
 			for (int i = 0; i < sws.Length; i++) {
-				sws[i] = (new StreamWriter(@"F:\Users\Prinevo\Dropbox\Research\testBraids\SameHomNon_" + i + ".txt"));
-				sws2[i] = (new StreamWriter(@"F:\Users\Prinevo\Dropbox\Research\testBraids\Links_same_" + i + ".txt"));
+				sws[i] = (new StreamWriter("SameHomNon_" + i + ".txt"));
+				sws2[i] = (new StreamWriter("Links_same_" + i + ".txt"));
 			}
 
 			// Break the word into lines
