@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Resources;
 using Braids;
 using Xunit;
 
@@ -41,6 +43,16 @@ namespace Braids.Tests
                 Convert.ToString(2 * r) + " g2^" + Convert.ToString(2 * q);
 
             Assert.True(Parser.Parse(word1).TraceHecke().Equals(Parser.Parse(word2).TraceHecke()));
+        }
+
+        [Fact]
+        public void StartFindsTheWindowThatStartupUriNames()
+        {
+            var assembly = typeof(Word).Assembly;
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream("Braids.g.resources")))
+            {
+                Assert.Contains("mainwindow.baml", reader.Cast<System.Collections.DictionaryEntry>().Select(e => (string)e.Key));
+            }
         }
     }
 
