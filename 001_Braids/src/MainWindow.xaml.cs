@@ -62,6 +62,8 @@ namespace Braids {
 		}
 
 		private void ComputeTestButton_Click(object sender, RoutedEventArgs e) {
+			// The shared counter is reset so the printed count covers this run only.
+			Time.Milliseconds = 0;
 			DateTime start = DateTime.Now;
 			List<string> words1 = new List<string>();
 			List<string> words2 = new List<string>();
@@ -97,9 +99,9 @@ namespace Braids {
 						// TeX s = 2(n+m+2) - 4
 						s = 2 * (n + m + 2) - 4;
 						// TeX b_1 = \sigma_1^s (\sigma_3\sigma_2^{-2}\sigma_3)^{2n+2}  (\sigma_2\sigma_3^{-1}\sigma_1^{-1}\sigma_2\sigma_1)^{2m+2}
-						words1.Add("t1^" + s + "g3g2^-2g3" + Convert.ToString(2 * n + 2) + " g2g3^-1g1^-1g2g1^" + Convert.ToString(2 * m + 2));
+						words1.Add("t1^" + s + " g3g2^-2g3^" + Convert.ToString(2 * n + 2) + " g2g3^-1g1^-1g2g1^" + Convert.ToString(2 * m + 2));
 						// TeX b_2 = \sigma_1^s (\sigma_3\sigma_2^{-2}\sigma_3)^{2n+2}   \sigma_2\sigma_3^{-1}\sigma_1^{2m+2}\sigma_2\sigma_1^{-1}
-						words2.Add("t1^" + s + "g3g2^-2g3" + Convert.ToString(2 * n + 2) + " g2g3^-1g1^" + Convert.ToString(2 * m + 2) + "g2g1^-1");
+						words2.Add("t1^" + s + " g3g2^-2g3^" + Convert.ToString(2 * n + 2) + " g2g3^-1g1^" + Convert.ToString(2 * m + 2) + "g2g1^-1");
 					}
 				}
 			}
@@ -277,7 +279,8 @@ namespace Braids {
 			}
 			sfr1.Close();
 
-			// ConvertNotation writes the output files but leaves this list as it was read.
+			// ConvertNotation writes the output files and replaces this list with the words in the
+			// program's notation.
 			ConvertNotation(ref words1);
 
 			fileDialog.Title = "Select the 2nd file";
@@ -326,12 +329,13 @@ namespace Braids {
 			string line;
 			StringBuilder sb = new StringBuilder();
 
-			StreamWriter[] sws = new StreamWriter[10];
-			StreamWriter[] sws2 = new StreamWriter[10];
+			// One file for each generator index from A == 1 to Z == 26.
+			StreamWriter[] sws = new StreamWriter[27];
+			StreamWriter[] sws2 = new StreamWriter[27];
 
 			for (int i = 0; i < sws.Length; i++) {
-				sws[i] = (new StreamWriter("SameHomNon_" + i + ".txt"));
-				sws2[i] = (new StreamWriter("Links_same_" + i + ".txt"));
+				sws[i] = (new StreamWriter("SameHomNon_" + i + ".txt", true));
+				sws2[i] = (new StreamWriter("Links_same_" + i + ".txt", true));
 			}
 
 			// Break the word into lines
@@ -350,8 +354,12 @@ namespace Braids {
 				lines[j].Add(words[i]);
 			}
 
+			// The words in the program's notation, handed back through words.
+			List<string> converted = new List<string>();
 			// for each pair of lines
 			for (int i = 0; i < lines.Count - 1; i++) {
+				// A leading or doubled separator leaves an empty group, which has nothing to write.
+				if (lines[i].Count == 0) continue;
 				// generators count, weight counter
 				int[] count = new int[lines[i].Count];
 				int[] diff = new int[lines[i].Count];
@@ -360,6 +368,7 @@ namespace Braids {
 					// Get the string
 					line = lines[i][k];
 					int gInd = 0;
+					string word = "";
 
 					// Read it digit by digit
 					for (int l = 0; l < line.Length; l++) {
@@ -372,6 +381,7 @@ namespace Braids {
 							// count keeps the highest generator index seen in each line.
 							if (gInd > count[k]) count[k] = gInd;
 							sb.Append((gInd + " ").ToString());
+							word += "g" + gInd + " ";
 						}
 						// if we have a lower case letter
 						else if (line[l] > 96 && line[l] < 123) {
@@ -381,19 +391,20 @@ namespace Braids {
 							diff[k]--;
 							if (gInd > count[k]) count[k] = gInd;
 							sb.Append(("-" + gInd + " ").ToString());
+							word += "g" + gInd + "^-1 ";
 						}
 					}
 					sb.Append(Environment.NewLine);
+					converted.Add(word);
 				}
 				Console.WriteLine(diff.ToString());
 				bool b = false;
 				// if the links have different numbers of strands, save them to a different file.
 				for (int q = 1; q < count.Length; q++) {
-					b = (count[q - 1] != count[q]);
+					b = b || (count[q - 1] != count[q]);
 				}
 				if (b) {
-					// The file index is the highest generator index among the lines, so it must be
-					// below 10.
+					// The file index is the highest generator index among the lines.
 					sws[count.Max()].WriteLine(sb.ToString());
 				} else {
 					sws2[count.Max()].WriteLine(sb.ToString());
@@ -406,6 +417,7 @@ namespace Braids {
 				sws[i].Close();
 				sws2[i].Close();
 			}
+			words = converted;
 		}
 
 		private void ConvertNotation2(ref List<string> words) {

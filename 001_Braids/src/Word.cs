@@ -801,6 +801,8 @@ namespace Braids
                     throw new Exception("Data are missing from an element");
                 }
             }
+            // Framing elements are removed from a copy, so the caller's list is left as it was.
+            elements = new List<int[]>(elements);
 
             var framingTemp = new List<int[]>();
             var braidingTemp = new List<int[]>();
@@ -825,9 +827,9 @@ namespace Braids
                         else if (elements[j][1] + 1 == startIndex && elements[j][0] == 103 && elements[j][2] % 2 != 0) startIndex--;
                     }
                     // If the framing element t^n appears between i-1 and 0 indexes and the the elements before  i-1 indexes are
-                    // modified, then we need to modify this framing element t^n.
-                    elements[i][1] = startIndex;
-                    framingTemp.Add(new int[] { elements[i][1], elements[i][2] });
+                    // modified, then we need to modify this framing element t^n. The new index goes
+                    // into Framing, not into the caller's element.
+                    framingTemp.Add(new int[] { startIndex, elements[i][2] });
                     // Removing while iterating forward needs the i-- below so that the element
                     // shifted into slot i is still checked.
                     elements.RemoveAt(i);

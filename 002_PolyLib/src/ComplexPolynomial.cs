@@ -28,7 +28,7 @@ namespace PolyLib
         public ComplexPolynomial(Complex c)
             : this()
         {
-            this._terms.Add(new ComplexVarTerm(c));
+            this.Add(new ComplexVarTerm(c));
         }
 
         /// <summary>
@@ -158,8 +158,10 @@ namespace PolyLib
             set
             {
                 // Setting a zero-coefficient term removes the entry at that index instead of
-                // storing it, and an index out of range is then ignored rather than throwing. This
-                // setter does not check IsReadOnly.
+                // storing it, and an index out of range is then ignored rather than throwing.
+                if (this.IsReadOnly)
+                    throw new NotSupportedException("The ComplexPolynomial is read-only.");
+
                 if (value.Coefficient != Complex.Zero)
                     this._terms[index] = value;
                 else
@@ -177,7 +179,10 @@ namespace PolyLib
 
         public void Insert(int index, ComplexVarTerm item)
         {
-            // Insert does not check IsReadOnly and does not merge like terms.
+            if (this.IsReadOnly)
+                throw new NotSupportedException("The ComplexPolynomial is read-only.");
+
+            // Insert does not merge like terms.
             this._terms.Insert(index, item);
         }
 

@@ -62,8 +62,8 @@ namespace PolyLib
 
         public int CompareTo(ComplexVarTerm t)
         {
-            // This compares the variable letters first and then the exponent digits as strings, so
-            // exponents compare by their text; for example "12" sorts before "2".
+            // This compares the variable letters first and then the exponents, written apart, as
+            // strings, so exponents compare by their text; for example "12" sorts before "2".
             int comp = this.ToStringOnlyVar().CompareTo(t.ToStringOnlyVar());
 
             if (comp == 0)
@@ -156,6 +156,8 @@ namespace PolyLib
             StringBuilder s = new StringBuilder();
             foreach (KeyValuePair<char, int> v in this.Variables)
             {
+                if (s.Length > 0)
+                    s.Append(" ");
                 s.Append(v.Value);
             }
             return s.ToString();

@@ -52,7 +52,8 @@ namespace PolyLib
 
         /// <summary>
         /// Ordering ignores the coefficient: terms compare first by the sorted variable letters,
-        /// then by the exponent digits, so 2xy and -5xy are equal here.
+        /// then by the exponents written apart, so 2xy and -5xy are equal here while x y^12 and
+        /// x^11 y^2 are not.
         /// </summary>
         public int CompareTo(MultiVarTerm t)
         {
@@ -193,6 +194,8 @@ namespace PolyLib
             System.Text.StringBuilder ret = new System.Text.StringBuilder();
             foreach (System.Collections.Generic.KeyValuePair<char, int> p in Variables)
             {
+                if (ret.Length > 0)
+                    ret.Append(" ");
                 ret.Append(p.Value);
             }
             return ret.ToString();

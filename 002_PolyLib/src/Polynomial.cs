@@ -27,7 +27,7 @@ namespace PolyLib
         public Polynomial(double c)
             : this()
         {
-            this._terms.Add(new MultiVarTerm(c));
+            this.Add(new MultiVarTerm(c));
         }
 
         public Polynomial(params MultiVarTerm[] terms)
@@ -149,9 +149,14 @@ namespace PolyLib
         public MultiVarTerm this[int index]
         {
             get { return _terms[index]; }
-            // Unlike ComplexPolynomial, this setter stores zero-coefficient terms and does not
-            // check IsReadOnly.
-            set { _terms[index] = value; }
+            // Unlike ComplexPolynomial, this setter stores zero-coefficient terms.
+            set
+            {
+                if (this.IsReadOnly)
+                    throw new NotSupportedException("The Polynomial is read-only.");
+
+                _terms[index] = value;
+            }
         }
         
         public int IndexOf(MultiVarTerm item)
@@ -161,7 +166,10 @@ namespace PolyLib
 
         public void Insert(int index, MultiVarTerm item)
         {
-            // Insert does not check IsReadOnly and does not merge like terms.
+            if (this.IsReadOnly)
+                throw new NotSupportedException("The Polynomial is read-only.");
+
+            // Insert does not merge like terms.
             this._terms.Insert(index, item);
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Numerics;
 using PolyLib;
 using Xunit;
 
@@ -30,6 +32,14 @@ namespace Braids.Tests
             Polynomial x = Var('x');
             Assert.Empty((x - x) * Var('y'));
         }
+
+        [Fact]
+        public void ExponentsThatRunTogetherAreNotLikeTerms()
+        {
+            Polynomial sum = new Polynomial(new MultiVarTerm(1, Tuple.Create('x', 1), Tuple.Create('y', 12)),
+                                            new MultiVarTerm(1, Tuple.Create('x', 11), Tuple.Create('y', 2)));
+            Assert.Equal(2, sum.Count);
+        }
     }
 
     public class ComplexPolynomialTests
@@ -58,6 +68,20 @@ namespace Braids.Tests
             ComplexPolynomial x = Var('x');
             Assert.Empty((x - x) * Var('y'));
         }
+
+        [Fact]
+        public void ZeroConstantIsTheEmptyPolynomial()
+        {
+            Assert.Empty(new ComplexPolynomial(Complex.Zero));
+        }
+
+        [Fact]
+        public void ExponentsThatRunTogetherAreNotLikeTerms()
+        {
+            ComplexPolynomial sum = new ComplexPolynomial(new ComplexVarTerm(1, Tuple.Create('x', 1), Tuple.Create('y', 12)),
+                                                          new ComplexVarTerm(1, Tuple.Create('x', 11), Tuple.Create('y', 2)));
+            Assert.Equal(2, sum.Count);
+        }
     }
 
     public class MultiVarTermTests
@@ -66,6 +90,7 @@ namespace Braids.Tests
         public void ZeroExponentIsLeftOut()
         {
             Assert.Equal("2 x", new MultiVarTerm(2, Tuple.Create('x', 1), Tuple.Create('y', 0)).ToString());
+            Assert.Equal("2 x", new MultiVarTerm(new SortedDictionary<char, int> { { 'x', 1 }, { 'y', 0 } }, 2).ToString());
         }
     }
 
