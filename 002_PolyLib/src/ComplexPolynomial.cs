@@ -157,11 +157,11 @@ namespace PolyLib
             get { return _terms[index]; }
             set
             {
-                // Setting a zero-coefficient term removes the entry at that index instead of
-                // storing it, and an index out of range is then ignored rather than throwing.
                 if (this.IsReadOnly)
                     throw new NotSupportedException("The ComplexPolynomial is read-only.");
 
+                // Setting a zero-coefficient term removes the entry at that index instead of
+                // storing it, and an index out of range is then ignored rather than throwing.
                 if (value.Coefficient != Complex.Zero)
                     this._terms[index] = value;
                 else
