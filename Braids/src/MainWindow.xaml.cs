@@ -236,10 +236,10 @@ namespace Braids {
 				ComplexVarTerm cvt = new ComplexVarTerm((Complex)(double)mvt.Coefficient);
 
 				foreach (char c in mvt.Variables.Keys) {
-					// Capital letters 'A' to 'Z' index the root table by c - 65, so 'A' takes
+					// Capital letters 'A' to 'Z' index the root table by c - 'A', so 'A' takes
 					// e^(2 pi i / d). A letter must stay below d - 1 in index or the lookup throws.
-					if (c > '@' && c < '[')
-						cvt.Coefficient *= Complex.Pow(solSet[c - 65], mvt.Variables[c]);
+					if (c >= 'A' && c <= 'Z')
+						cvt.Coefficient *= Complex.Pow(solSet[c - 'A'], mvt.Variables[c]);
 					else if (c == 'd')
 						cvt.Coefficient *= (Complex)Math.Pow(d, mvt.Variables[c]);
 					else
@@ -373,9 +373,9 @@ namespace Braids {
 					// Read it digit by digit
 					for (int l = 0; l < line.Length; l++) {
 						// if we have a capital letter
-						if (line[l] > 64 && line[l] < 91) {
+						if (line[l] >= 'A' && line[l] <= 'Z') {
 							// the number of strands is greater by the alphabetic index of the letter; A == 1, B == 2, etc..
-							gInd = line[l] - 64;
+							gInd = line[l] - 'A' + 1;
 							// we convert to braid notation with all +1 powers.
 							diff[k]++;
 							// count keeps the highest generator index seen in each line.
@@ -384,9 +384,9 @@ namespace Braids {
 							word += "g" + gInd + " ";
 						}
 						// if we have a lower case letter
-						else if (line[l] > 96 && line[l] < 123) {
+						else if (line[l] >= 'a' && line[l] <= 'z') {
 							// convert to braid notation
-							gInd = line[l] - 96;
+							gInd = line[l] - 'a' + 1;
 							// we convert to braid notation with all +1 powers, but the converse is written with -1 powers
 							diff[k]--;
 							if (gInd > count[k]) count[k] = gInd;

@@ -147,19 +147,19 @@ namespace Braids
                 var temp1 = new List<int[]>();
                 for (int i = 0; i < w1.Framing.Count; i++)
                 {
-                    temp1.Add(new int[] { 116, w1.Framing[i][0], w1.Framing[i][1] });
+                    temp1.Add(new int[] { 't', w1.Framing[i][0], w1.Framing[i][1] });
                 }
                 for (int i = 0; i < w1.Braiding.Count; i++)
                 {
-                    temp1.Add(new int[] { 103, w1.Braiding[i][0], w1.Braiding[i][1] });
+                    temp1.Add(new int[] { 'g', w1.Braiding[i][0], w1.Braiding[i][1] });
                 }
                 for (int i = 0; i < w2.Framing.Count; i++)
                 {
-                    temp1.Add(new int[] { 116, w2.Framing[i][0], w2.Framing[i][1] });
+                    temp1.Add(new int[] { 't', w2.Framing[i][0], w2.Framing[i][1] });
                 }
                 for (int i = 0; i < w2.Braiding.Count; i++)
                 {
-                    temp1.Add(new int[] { 103, w2.Braiding[i][0], w2.Braiding[i][1] });
+                    temp1.Add(new int[] { 'g', w2.Braiding[i][0], w2.Braiding[i][1] });
                 }
                 return new Word(temp1, w1.Coeff * w2.Coeff);
             }
@@ -187,9 +187,9 @@ namespace Braids
             {
                 throw new Exception("Data are missing from an element");
             }
-            // A tagged element 103 is appended as braiding. Any other tag goes through the tagged
+            // An element tagged 'g' is appended as braiding. Any other tag goes through the tagged
             // constructor, so a framing element is shifted to the front.
-            if (elem[0] == 103)
+            if (elem[0] == 'g')
             {
                 var braiding = new List<int[]>();
                 for (int i = 0; i < w.Braiding.Count; i++)
@@ -204,11 +204,11 @@ namespace Braids
                 var temp = new List<int[]>();
                 for (int i = 0; i < w.Framing.Count; i++)
                 {
-                    temp.Add(new int[] { 116, w.Framing[i][0], w.Framing[i][1] });
+                    temp.Add(new int[] { 't', w.Framing[i][0], w.Framing[i][1] });
                 }
                 for (int i = 0; i < w.Braiding.Count; i++)
                 {
-                    temp.Add(new int[] { 103, w.Braiding[i][0], w.Braiding[i][1] });
+                    temp.Add(new int[] { 'g', w.Braiding[i][0], w.Braiding[i][1] });
                 }
                 temp.Add(elem);
                 return new Word(temp, w.Coeff);
@@ -725,18 +725,18 @@ namespace Braids
             var part2 = new List<int[]>();
             for (int i = 0; i < Framing.Count; i++)
             {
-                // The returned lists carry 116/103 tags, so they are meant for the
+                // The returned lists carry 't'/'g' tags, so they are meant for the
                 // Word(List<int[]>) constructor, which re-sorts framing. The framing elements are
                 // placed before all braiding elements.
-                part1.Add(new int[] { 116, Framing[i][0], Framing[i][1] });
+                part1.Add(new int[] { 't', Framing[i][0], Framing[i][1] });
             }
             for (int i = 0; i < pos; i++)
             {
-                part1.Add(new int[] { 103, Braiding[i][0], Braiding[i][1] });
+                part1.Add(new int[] { 'g', Braiding[i][0], Braiding[i][1] });
             }
             for (int i = pos + 1; i < Braiding.Count; i++)
             {
-                part2.Add(new int[] { 103, Braiding[i][0], Braiding[i][1] });
+                part2.Add(new int[] { 'g', Braiding[i][0], Braiding[i][1] });
             }
             return new Tuple<List<int[]>, List<int[]>>(part1, part2);
         }
@@ -810,10 +810,10 @@ namespace Braids
             // Find framing elements
             for (int i = 0; i < elements.Count; i++)
             {
-                // An element tagged 116 is a framing element and goes to Framing; every other
-                // element, including those tagged 103, is kept as braiding. The tag rule follows
+                // An element tagged 't' is a framing element and goes to Framing; every other
+                // element, including those tagged 'g', is kept as braiding. The tag rule follows
                 // from this test and from the operators that build tagged lists.
-                if (elements[i][0] == 116)
+                if (elements[i][0] == 't')
                 {
                     int startIndex = elements[i][1];
                     for (int j = i - 1; j > -1; j--)
@@ -821,10 +821,10 @@ namespace Braids
                         // Walking back from the framing element, each odd-power braiding element
                         // on the same or the preceding index shifts the framing index by one, up
                         // or down, so the framing element is re-indexed as if moved to the front.
-                        // Even powers leave the index unchanged. Example: [103,2,1] before
-                        // [116,2,5] moves it to index 3.
-                        if (elements[j][1] == startIndex && elements[j][0] == 103 && elements[j][2] % 2 != 0) startIndex++;
-                        else if (elements[j][1] + 1 == startIndex && elements[j][0] == 103 && elements[j][2] % 2 != 0) startIndex--;
+                        // Even powers leave the index unchanged. Example: ['g',2,1] before
+                        // ['t',2,5] moves it to index 3.
+                        if (elements[j][1] == startIndex && elements[j][0] == 'g' && elements[j][2] % 2 != 0) startIndex++;
+                        else if (elements[j][1] + 1 == startIndex && elements[j][0] == 'g' && elements[j][2] % 2 != 0) startIndex--;
                     }
                     // If the framing element t^n appears between i-1 and 0 indexes and the the elements before  i-1 indexes are
                     // modified, then we need to modify this framing element t^n. The new index goes
@@ -1089,12 +1089,12 @@ namespace Braids
             {
                 if (!hasBraiding)
                 {
-                    return new PolyLib.Polynomial(new PolyLib.MultiVarTerm[] { new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>((char)(64 + framingPower), 1) }) });
+                    return new PolyLib.Polynomial(new PolyLib.MultiVarTerm[] { new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>((char)('A' + framingPower - 1), 1) }) });
                 }
                 else
                 {
                     return new PolyLib.Polynomial(new PolyLib.MultiVarTerm[] { new PolyLib.MultiVarTerm(1, 'z', 1),
-                                                                               new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>((char)(64 + framingPower), 1) })
+                                                                               new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>((char)('A' + framingPower - 1), 1) })
                     });
                 }
             }
@@ -1145,11 +1145,11 @@ namespace Braids
                             braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                             braidingParts[braidingParts.Count - 1].Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                         }
-                        braiding12.Add(new int[] { 116, positionalIndex, j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex, j });
-                        braiding12.Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 103, positionalIndex, 1});
+                        braiding12.Add(new int[] { 't', positionalIndex, j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex, j });
+                        braiding12.Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 'g', positionalIndex, 1});
                         for (int i = 0; i < splittedParts.Item2.Count; i++)
                         {
                             braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1166,7 +1166,7 @@ namespace Braids
                     {
                         braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                     }
-                    braiding12.Add(new int[] { 103, positionalIndex, 1 });
+                    braiding12.Add(new int[] { 'g', positionalIndex, 1 });
                     for (int i = 0; i < splittedParts.Item2.Count; i++)
                     {
                         braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1186,11 +1186,11 @@ namespace Braids
                             braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                             braidingParts[braidingParts.Count - 1].Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                         }
-                        braiding12.Add(new int[] { 116, positionalIndex, j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex, j });
-                        braiding12.Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 103, positionalIndex, 1 });
+                        braiding12.Add(new int[] { 't', positionalIndex, j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex, j });
+                        braiding12.Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 'g', positionalIndex, 1 });
                         for (int i = 0; i < splittedParts.Item2.Count; i++)
                         {
                             braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1229,11 +1229,11 @@ namespace Braids
                             braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                             braidingParts[braidingParts.Count - 1].Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                         }
-                        braiding12.Add(new int[] { 116, positionalIndex, j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex, j });
-                        braiding12.Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 103, positionalIndex, 1 });
+                        braiding12.Add(new int[] { 't', positionalIndex, j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex, j });
+                        braiding12.Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 'g', positionalIndex, 1 });
                         for (int i = 0; i < splittedParts.Item2.Count; i++)
                         {
                             braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1250,7 +1250,7 @@ namespace Braids
                     {
                         braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                     }
-                    braiding12.Add(new int[] { 103, positionalIndex, 1 });
+                    braiding12.Add(new int[] { 'g', positionalIndex, 1 });
                     for (int i = 0; i < splittedParts.Item2.Count; i++)
                     {
                         braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1272,11 +1272,11 @@ namespace Braids
                             braiding12.Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                             braidingParts[braidingParts.Count - 1].Add(new int[] { splittedParts.Item1[i][0], splittedParts.Item1[i][1], splittedParts.Item1[i][2] });
                         }
-                        braiding12.Add(new int[] { 116, positionalIndex, j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex, j });
-                        braiding12.Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 116, positionalIndex + 1, -j });
-                        braidingParts[braidingParts.Count - 1].Add(new int[] { 103, positionalIndex, 1 });
+                        braiding12.Add(new int[] { 't', positionalIndex, j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex, j });
+                        braiding12.Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 't', positionalIndex + 1, -j });
+                        braidingParts[braidingParts.Count - 1].Add(new int[] { 'g', positionalIndex, 1 });
                         for (int i = 0; i < splittedParts.Item2.Count; i++)
                         {
                             braiding12.Add(new int[] { splittedParts.Item2[i][0], splittedParts.Item2[i][1], splittedParts.Item2[i][2] });
@@ -1371,13 +1371,13 @@ namespace Braids
                     // element; after RemoveDuplicates the sort puts it there.
                     for (int i = 1; i < Framing.Count; i++)
                     {
-                        braiding.Add(new int[] { 116, Framing[i][0], Framing[i][1] });
+                        braiding.Add(new int[] { 't', Framing[i][0], Framing[i][1] });
                     }
-                    braiding.Add(new int[] { 116, next, Framing[maxFramingIndexes[0]][1] });
+                    braiding.Add(new int[] { 't', next, Framing[maxFramingIndexes[0]][1] });
                     for (int i = 0; i < Braiding.Count; i++)
                     {
                         if (i != maxIndexes[0])
-                            braiding.Add(new int[] { 103, Braiding[i][0], Braiding[i][1] });
+                            braiding.Add(new int[] { 'g', Braiding[i][0], Braiding[i][1] });
                     }
                     var tempWord = new Word(braiding);
                     return (Coeff * TraceYokonumaHeckeUnit(0, true)) * tempWord.TraceYokonumaHecke(d);
