@@ -79,9 +79,7 @@ namespace Braids {
                     }
                 }
 
-                Word braidWord = new Word(newWord);
-
-                return (braidWord);
+                return new Word(newWord);
             } catch(Exception e) {
                 throw e;
             }

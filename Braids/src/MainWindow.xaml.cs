@@ -106,9 +106,6 @@ namespace Braids {
 				}
 			}
 
-			DateTime endTime = DateTime.Now;
-
-			List<string> variableNames = new List<string>();
 			// Ends with a bare carriage return, not Environment.NewLine.
 			richTextBox1.AppendText(words1.Count.ToString() + " pairs of words to be calculated." + '\r');
 
@@ -136,7 +133,7 @@ namespace Braids {
 					if (Test1RadioButton.IsChecked == true) {
 						// Annotations exist only for Test 1, and index i matches them only while
 						// Test 1 fills both word lists.
-						richTextBox1.AppendText(Environment.NewLine + wordsAnnotations[i].ToString());
+						richTextBox1.AppendText(Environment.NewLine + wordsAnnotations[i]);
 					}
 
 					richTextBox1.AppendText(Environment.NewLine + toBeTested1.ToString() + Environment.NewLine + toBeTested2.ToString() + Environment.NewLine);
@@ -231,9 +228,7 @@ namespace Braids {
 			ComplexPolynomial cp = new ComplexPolynomial();
 
 			foreach (MultiVarTerm mvt in p) {
-				// The coefficient goes through double before becoming complex, so only its real
-				// value carries over.
-				ComplexVarTerm cvt = new ComplexVarTerm((Complex)(double)mvt.Coefficient);
+				ComplexVarTerm cvt = new ComplexVarTerm(mvt.Coefficient);
 
 				foreach (char c in mvt.Variables.Keys) {
 					// Capital letters 'A' to 'Z' index the root table by c - 'A', so 'A' takes
@@ -241,7 +236,7 @@ namespace Braids {
 					if (c >= 'A' && c <= 'Z')
 						cvt.Coefficient *= Complex.Pow(solSet[c - 'A'], mvt.Variables[c]);
 					else if (c == 'd')
-						cvt.Coefficient *= (Complex)Math.Pow(d, mvt.Variables[c]);
+						cvt.Coefficient *= Math.Pow(d, mvt.Variables[c]);
 					else
 						cvt.Variables.Add(c, mvt.Variables[c]);
 				}
@@ -334,8 +329,8 @@ namespace Braids {
 			StreamWriter[] sws2 = new StreamWriter[27];
 
 			for (int i = 0; i < sws.Length; i++) {
-				sws[i] = (new StreamWriter("SameHomNon_" + i + ".txt", true));
-				sws2[i] = (new StreamWriter("Links_same_" + i + ".txt", true));
+				sws[i] = new StreamWriter("SameHomNon_" + i + ".txt", true);
+				sws2[i] = new StreamWriter("Links_same_" + i + ".txt", true);
 			}
 
 			// Break the word into lines
@@ -380,7 +375,7 @@ namespace Braids {
 							diff[k]++;
 							// count keeps the highest generator index seen in each line.
 							if (gInd > count[k]) count[k] = gInd;
-							sb.Append((gInd + " ").ToString());
+							sb.Append(gInd + " ");
 							word += "g" + gInd + " ";
 						}
 						// if we have a lower case letter
@@ -390,7 +385,7 @@ namespace Braids {
 							// we convert to braid notation with all +1 powers, but the converse is written with -1 powers
 							diff[k]--;
 							if (gInd > count[k]) count[k] = gInd;
-							sb.Append(("-" + gInd + " ").ToString());
+							sb.Append("-" + gInd + " ");
 							word += "g" + gInd + "^-1 ";
 						}
 					}

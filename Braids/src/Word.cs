@@ -299,7 +299,6 @@ namespace Braids
             // bubble used the start index that was passed in.
             var test = BubbleHecke(endIndex, initialStart, offset, yokonuma);
             if (Braiding[test][1] > 1 && !ignoreExp) return true;
-            var mid = startIndex + (test - startIndex) / 2;
             for (int i = startIndex + 1; i <= test; i++)
             {
                 // Can if startIndex - 1 commute?
@@ -322,7 +321,6 @@ namespace Braids
                     {
                         if (condition && !ignoreExp) { return true; }
                         startIndex++;
-                        mid = startIndex + (test - startIndex) / 2;
                     }
                     else if (condition && !ignoreExp) { return true; }
                 }
@@ -909,8 +907,7 @@ namespace Braids
                     List<Word> temp = QuadraticRelationHecke(posPowers[0]);
                     // The sum of the two traces is multiplied by Coeff here, while the words from
                     // QuadraticRelationHecke have a coefficient with no Coeff in it.
-                    PolyLib.Polynomial result = Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
-                    return result;
+                    return Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
                 }
                 // C1
                 var maxIndexes = FindMaxIndexes(Braiding);
@@ -929,8 +926,7 @@ namespace Braids
                     for (int i = 0; i < posPowers.Length; i++)
                     {
                         List<Word> temp = QuadraticRelationHecke(posPowers[0]);
-                        PolyLib.Polynomial result = Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
-                        return result;
+                        return Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
                     }
                 }
                 else
@@ -951,8 +947,7 @@ namespace Braids
                             for (int i = 0; i < posPowers.Length; i++)
                             {
                                 List<Word> temp = QuadraticRelationHecke(posPowers[0]);
-                                PolyLib.Polynomial result = Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
-                                return result;
+                                return Coeff * (temp[0].TraceHecke() + temp[1].TraceHecke());
                             }
                         }
                         bridge = FindBridge();
@@ -998,7 +993,7 @@ namespace Braids
                 var sumTerm = new PolyLib.Polynomial(terms);
                 var unitTerm = new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>('z', 1) });
                 // Example: exponent 2 gives sumTerm = q, so the result is (q - 1) z + q.
-                return (sumTerm - (int)Math.Pow(-1, symbol[1])) * unitTerm + sumTerm;
+                return (sumTerm - Math.Pow(-1, symbol[1])) * unitTerm + sumTerm;
             }
             else
             {
@@ -1012,7 +1007,7 @@ namespace Braids
                 var sumTerm = new PolyLib.Polynomial(terms);
                 var unitTerm = new PolyLib.MultiVarTerm(1, new Tuple<char, int>[] { new Tuple<char, int>('z', 1) });
                 // Example: exponent -1 gives sumTerm = q^-1, so the result is q^-1 z + q^-1 - 1.
-                return sumTerm * unitTerm + sumTerm + (int)Math.Pow(-1, symbol[1]);
+                return sumTerm * unitTerm + sumTerm + Math.Pow(-1, symbol[1]);
             }
         }
 
@@ -1054,7 +1049,7 @@ namespace Braids
                 }
                 // Example: power 2 gives summation q, so the two words get coefficients q - 1 and
                 // q.
-                temp1.Coeff *= summation - (int)Math.Pow(-1, power);
+                temp1.Coeff *= summation - Math.Pow(-1, power);
                 temp2.Coeff *= summation;
             }
             else
@@ -1065,7 +1060,7 @@ namespace Braids
                     counter *= -1;
                 }
                 temp1.Coeff *= summation;
-                temp2.Coeff *= summation + (int)Math.Pow(-1, power);
+                temp2.Coeff *= summation + Math.Pow(-1, power);
             }
             return new List<Word>() { temp1, temp2 };
         }
@@ -1448,8 +1443,7 @@ namespace Braids
             }
             // Unlike TraceHecke, the bridge is replaced in place, so this instance is changed.
             ReplaceBridge(bridge.Item1, bridge.Item2);
-            PolyLib.Polynomial returnedValue = TraceYokonumaHecke(d);
-            return returnedValue;
+            return TraceYokonumaHecke(d);
         }
 
         public override string ToString()

@@ -130,8 +130,7 @@ namespace PolyLib
             if (this.IsReadOnly)
                 throw new NotSupportedException("The ComplexPolynomial is read-only.");
             
-            bool result = this._terms.Remove(item);
-            return result;
+            return this._terms.Remove(item);
         }
 
         #endregion

@@ -124,8 +124,7 @@ namespace PolyLib
             if (this.IsReadOnly)
                 throw new NotSupportedException("The Polynomial is read-only.");
             
-            bool result = this._terms.Remove(item);
-            return result;
+            return this._terms.Remove(item);
         }
 
         #endregion
