@@ -325,12 +325,12 @@ namespace Braids {
 			StringBuilder sb = new StringBuilder();
 
 			// One file for each generator index from A == 1 to Z == 26.
-			StreamWriter[] sws = new StreamWriter[27];
-			StreamWriter[] sws2 = new StreamWriter[27];
+			StreamWriter[] sameHomNonWriters = new StreamWriter[27];
+			StreamWriter[] linksSameWriters = new StreamWriter[27];
 
-			for (int i = 0; i < sws.Length; i++) {
-				sws[i] = new StreamWriter("SameHomNon_" + i + ".txt", true);
-				sws2[i] = new StreamWriter("Links_same_" + i + ".txt", true);
+			for (int i = 0; i < sameHomNonWriters.Length; i++) {
+				sameHomNonWriters[i] = new StreamWriter("SameHomNon_" + i + ".txt", true);
+				linksSameWriters[i] = new StreamWriter("Links_same_" + i + ".txt", true);
 			}
 
 			// Break the word into lines
@@ -400,17 +400,17 @@ namespace Braids {
 				}
 				if (b) {
 					// The file index is the highest generator index among the lines.
-					sws[count.Max()].WriteLine(sb.ToString());
+					sameHomNonWriters[count.Max()].WriteLine(sb.ToString());
 				} else {
-					sws2[count.Max()].WriteLine(sb.ToString());
+					linksSameWriters[count.Max()].WriteLine(sb.ToString());
 				}
 				// The builder collects one group at a time and is emptied after each write.
 				sb.Clear();
 			}
 
-			for (int i = 0; i < sws.Length; i++) {
-				sws[i].Close();
-				sws2[i].Close();
+			for (int i = 0; i < sameHomNonWriters.Length; i++) {
+				sameHomNonWriters[i].Close();
+				linksSameWriters[i].Close();
 			}
 			words = converted;
 		}

@@ -281,14 +281,14 @@ namespace Braids
             if (Braiding.Count - endIndex - 1 < offset) { throw new Exception(); }
             // Bubble until start is placed next to end.
             int initialStart = startIndex;
-            int C = Braiding.Count;
+            int countBefore = Braiding.Count;
             startIndex = BubbleHecke(startIndex, endIndex, offset,  yokonuma);
-            int D = Braiding.Count;
+            int countAfter = Braiding.Count;
             if (ignoreExp)
             {
                 // BubbleHecke may have merged and removed elements, which shortens the list, so
                 // the end index is moved left by the number removed.
-                if (C - D > 0) endIndex -= C - D;
+                if (countBefore - countAfter > 0) endIndex -= countBefore - countAfter;
             }
             else
             {
@@ -297,15 +297,15 @@ namespace Braids
             if (Braiding[startIndex][1] > 1 && !ignoreExp) return true;
             // The second bubble starts from the unchanged original start index, while the first
             // bubble used the start index that was passed in.
-            var test = BubbleHecke(endIndex, initialStart, offset, yokonuma);
-            if (Braiding[test][1] > 1 && !ignoreExp) return true;
-            for (int i = startIndex + 1; i <= test; i++)
+            var endPosition = BubbleHecke(endIndex, initialStart, offset, yokonuma);
+            if (Braiding[endPosition][1] > 1 && !ignoreExp) return true;
+            for (int i = startIndex + 1; i <= endPosition; i++)
             {
                 // Can if startIndex - 1 commute?
                 temp = BubbleHecke(i, startIndex, offset, yokonuma);
                 // When the last step stops before the end position nothing is changed. Only
                 // bubbles that land on the start position advance it.
-                if (i == test && temp < test)
+                if (i == endPosition && temp < endPosition)
                 {
 
                 }
