@@ -340,8 +340,8 @@ namespace PolyLib
         
         public override string ToString()
         {
-            // Sorting the stored list means printing changes the term order of this instance, and
-            // fails with NotSupportedException-free behaviour even when read-only.
+            // Sorting the stored list means printing changes the term order of this instance, even
+            // when it is read-only.
             this.Sort();
             StringBuilder s = new StringBuilder();
 
